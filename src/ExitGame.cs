@@ -15,7 +15,7 @@ public class ExitGame : MonoBehaviour
         // GetKeyUp fires once per release, so holding Escape sends a single exit call.
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            Will_ToAndroid.ExitGame();
+            AdController._AdController.exit();
         }
     }
 }

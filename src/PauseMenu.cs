@@ -42,7 +42,7 @@ public class PauseMenu : MonoBehaviour {
 
     public void Resume()
     {
-        Will_ToAndroid.ShowAd();
+        AdController._AdController.ShowAD();
         pauseMenu.SetActive(false);
 
         // A saved TimeScale of 0, or none saved, falls back to 2, so resuming never leaves the
@@ -59,7 +59,7 @@ public class PauseMenu : MonoBehaviour {
 
     public void Retry()
     {
-        Will_ToAndroid.ShowAd();
+        AdController._AdController.ShowAD();
         if (PlayerPrefs.GetFloat("TimeScale") != 0)
         {
             Time.timeScale = PlayerPrefs.GetFloat("TimeScale");
@@ -73,7 +73,7 @@ public class PauseMenu : MonoBehaviour {
 
     public void Exit()
     {
-        Will_ToAndroid.ShowInter();
+        AdController._AdController.ShowADChangeScene();
         if (PlayerPrefs.GetFloat("TimeScale") != 0)
         {
             Time.timeScale = PlayerPrefs.GetFloat("TimeScale");
@@ -93,7 +93,7 @@ public class PauseMenu : MonoBehaviour {
         {
             Time.timeScale = 0;
             pauseMenu.SetActive(true);
-            Will_ToAndroid.ShowInter();
+            AdController._AdController.ShowADChangeScene();
         }
     }
 

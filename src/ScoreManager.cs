@@ -50,13 +50,13 @@ public class ScoreManager : MonoBehaviour {
             {
                 timeLimitPanel.SetActive(true);
                 healthPanel.SetActive(true);
-                // This loop never ends. Each wait is in scaled time, so the countdown stops while
-                // timeScale is 0.
+                // The loop ends once the countdown has started Finished. Each wait is in scaled time,
+                // so the countdown stops while timeScale is 0.
                 while (true)
                 {
                     yield return new WaitForSeconds(timeDownInterval);
                     timeSeccond--;
-                    // The label stops at 0 even as timeSeccond keeps going below it.
+                    // The label stops at 0.
                     if (timeSeccond > 0)
                     {
                         timeDownTXT.text = timeSeccond.ToString();
@@ -68,6 +68,7 @@ public class ScoreManager : MonoBehaviour {
                     if (timeSeccond <= 0)
                     {
                         StartCoroutine("Finished");
+                        yield break;
                     }
                 }
             }
@@ -90,7 +91,7 @@ public class ScoreManager : MonoBehaviour {
         Time.timeScale = 1;
         yield return new WaitForSeconds(3);
         lostMenu.SetActive(true);
-        Will_ToAndroid.ShowAd();
+        AdController._AdController.ShowAD();
         ManageRecords();
         totalCoins.text = PlayerPrefs.GetInt("TotalCoins").ToString();
         Time.timeScale = 0;
